@@ -229,31 +229,27 @@ public class GameManage : MonoBehaviour
             {
                 money += (grants.grantRewardList[grants.activeGrantNumber]/2);
                 grants.activeGrantNumber++;
-                grants.grantText.text = grants.grantList[grants.activeGrantNumber];
-                grants.grantTime.text = grants.grantTimeList[grants.activeGrantNumber] + " months";
-                grants.grantReward.text = grants.grantRewardList[grants.activeGrantNumber] + " M";
-                questTimeM = grants.grantTimeList[grants.activeGrantNumber];
+                grants.ShowGrant();
                 grants.grantActive = false;;
                 grants.acceptButton.GetComponentInChildren<TextMeshProUGUI>().text = "Accept";
                 grants.grantQuest.text = "Quest: ";
             }
-            // Runs in the same quarter as the success branch above, so questTimeM is cut by 3
-            // right after it is set to the next grant's time.
-            questTimeM -= 3;
-            grants.UpdateQuestTime(questTimeM);
-            // Only exact zero triggers failure, so quest times must be multiples of 3; 33, 21 and
-            // 54 are. Failure takes back the full reward.
-            if (questTimeM == 0)
+            // A grant met this quarter counts nothing down.
+            else
             {
-                money -= grants.grantRewardList[grants.activeGrantNumber];
-                grants.activeGrantNumber++;
-                grants.grantText.text = grants.grantList[grants.activeGrantNumber];
-                grants.grantTime.text = grants.grantTimeList[grants.activeGrantNumber] + " months";
-                grants.grantReward.text = grants.grantRewardList[grants.activeGrantNumber] + " M";
-                questTimeM = grants.grantTimeList[grants.activeGrantNumber];
-                grants.grantActive = false;
-                grants.acceptButton.GetComponentInChildren<TextMeshProUGUI>().text = "Accept";
-                grants.grantQuest.text = "Quest: ";
+                questTimeM -= 3;
+                grants.UpdateQuestTime(questTimeM);
+                // Only exact zero triggers failure, so quest times must be multiples of 3; 33, 21 and
+                // 54 are. Failure takes back the full reward.
+                if (questTimeM == 0)
+                {
+                    money -= grants.grantRewardList[grants.activeGrantNumber];
+                    grants.activeGrantNumber++;
+                    grants.ShowGrant();
+                    grants.grantActive = false;
+                    grants.acceptButton.GetComponentInChildren<TextMeshProUGUI>().text = "Accept";
+                    grants.grantQuest.text = "Quest: ";
+                }
             }
         }
         
@@ -296,9 +292,9 @@ public class GameManage : MonoBehaviour
         int j = Random.Range(0, 10);
         if (j == 1 && houses > 0 && !endGame)
         {
-            // Range(0, 7) gives 0..6. Flood has two of those values, so it is twice as likely as
+            // Range(0, 8) gives 0..7. Flood has two of those values, so it is twice as likely as
             // the others.
-            int x = Random.Range(0, 7);
+            int x = Random.Range(0, 8);
             // Time stays stopped until an event handler allows it again.
             canChangeTime = false;
             if (x == 0)

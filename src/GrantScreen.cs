@@ -51,8 +51,7 @@ public class GrantScreen : MonoBehaviour
         grantText.text = grantList[activeGrantNumber];
         grantTime.text = grantTimeList[activeGrantNumber] + " months";
         grantReward.text = grantRewardList[activeGrantNumber] + " M";
-        // The check is four houses while the text asks for five.
-        conditions.Add(() => gameManage.houses >= 4);
+        conditions.Add(() => gameManage.houses >= 5);
         conditions.Add(() => gameManage.parks >= 3);
         conditions.Add(() => gameManage.money >= 100);
     }
@@ -80,11 +79,9 @@ public class GrantScreen : MonoBehaviour
             gameManage.UpdateUI();
             grantQuest.text = "Quest: ";
             grantActive = false;
-            // Moves on to the next grant. The three lists must have an entry at the new index.
+            // Moves on to the next grant.
             activeGrantNumber++;
-            grantText.text = grantList[activeGrantNumber];
-            grantTime.text = grantTimeList[activeGrantNumber] + " months";
-            grantReward.text = grantRewardList[activeGrantNumber] + " M";
+            ShowGrant();
             acceptButton.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "Accept";
         }
         else
@@ -98,6 +95,25 @@ public class GrantScreen : MonoBehaviour
 
         }
         
+    }
+
+    /// <summary>
+    /// Shows the grant at activeGrantNumber. When no grant is left, the grant button and the grant
+    /// screen are hidden, as the end phase hides them.
+    /// </summary>
+    public void ShowGrant()
+    {
+        if (activeGrantNumber < grantList.Count)
+        {
+            grantText.text = grantList[activeGrantNumber];
+            grantTime.text = grantTimeList[activeGrantNumber] + " months";
+            grantReward.text = grantRewardList[activeGrantNumber] + " M";
+        }
+        else
+        {
+            grantButton.SetActive(false);
+            gameObject.SetActive(false);
+        }
     }
 
     public void UpdateQuestTime(int questTimeM)
