@@ -97,7 +97,7 @@ public class Tile : MonoBehaviour
         gameManage.inspector.moneyText.text = "Money " + moneyMonthly.ToString();
         gameManage.inspector.foodText.text = "Food " + foodMonthly.ToString();
         gameManage.inspector.energyText.text = "Energy " + energyMonthly.ToString();
-        gameManage.inspector.pollutionText.text = "Pollution" + pollutionMonthly.ToString();
+        gameManage.inspector.pollutionText.text = "Pollution " + pollutionMonthly.ToString();
         gameManage.inspector.happinessText.text = "Happiness " + happinessMonthly.ToString();
     }
     

@@ -10,14 +10,10 @@ namespace UnityEngine
 {
     public class Object
     {
-        /// <summary>A game object leaves the scene with its children; a component leaves its object.</summary>
+        /// <summary>A game object leaves the scene with its children.</summary>
         public static void Destroy(Object obj)
         {
-            if (obj is Component component)
-            {
-                component.gameObject.components.Remove(component);
-            }
-            else if (obj is GameObject gameObject)
+            if (obj is GameObject gameObject)
             {
                 gameObject.transform.SetParent(null);
                 SceneManager.GetActiveScene().roots.Remove(gameObject);
@@ -29,7 +25,7 @@ namespace UnityEngine
     {
         public string name;
         public bool activeSelf { get; private set; } = true;
-        internal readonly List<Component> components = new List<Component>();
+        readonly List<Component> components = new List<Component>();
 
         /// <summary>A new object stands at the root of the active scene.</summary>
         public GameObject(string name)
