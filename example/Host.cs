@@ -11,9 +11,6 @@ using UnityEngine.UI;
 
 public class Host
 {
-    const string Commands = "Commands: build TYPE (house, shop, farm, factory, foodSource, park, powerPlant), next, demolish, "
-        + "hover N, leave, click, grants, accept, choice1, choice2, quit";
-
     // Building prefabs: peopleCost, jobsCost, moneyCost, timeCost, moneyMonthly, energyMonthly, foodMonthly,
     // pollutionMonthly, happinessMonthly. Costs are negative, as Tile adds them.
     static readonly Dictionary<string, int[]> prefabs = new Dictionary<string, int[]>
@@ -26,6 +23,9 @@ public class Host
         ["park"] = new[] { 0, 1, -10, 3, -1, 0, 0, 2, 3 },
         ["powerPlant"] = new[] { 0, 4, -50, 6, 0, 10, 0, -5, -1 },
     };
+
+    static readonly string Commands = "Commands: build TYPE (" + string.Join(", ", prefabs.Keys) + "), next, demolish, "
+        + "hover N, leave, click, grants, accept, choice1, choice2, quit";
 
     public GameManage gameManage;
     GameObject hovered;
