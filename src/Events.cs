@@ -105,13 +105,14 @@ public class Events : MonoBehaviour
 
     /// <summary>
     /// Takes the first tile of that name out of the list before Destroy, as demolishing does, so
-    /// that ChangeTime does not reach a destroyed object.
+    /// that ChangeTime does not reach a destroyed object. Its free jobs close with it.
     /// </summary>
     private void CloseFirst(string tileName)
     {
         GameObject tile = gameManage.tiles.Find(t => t.GetComponent<Tile>().tileName == tileName);
         if (tile != null)
         {
+            gameManage.jobs -= tile.GetComponent<Tile>().jobsCost - tile.GetComponent<Tile>().peopleWorking;
             gameManage.tiles.Remove(tile);
             Destroy(tile);
         }

@@ -74,13 +74,14 @@ public class EventTests
         host.Frame("build farm");
         host.Frame("build house");
         host.Frame("build farm");
+        host.Frame("next");
         UnityEngine.GameObject first = game.tiles[0];
-        game.farms = 2;
         game.events.FarmBankrupt();
         Assert.Equal(2, game.farms);
         host.Frame("choice1");
 
         Assert.Equal(1, game.farms);
+        Assert.Equal(3, game.jobs);
         Assert.DoesNotContain(first, game.tiles);
         Assert.Equal("farm", game.tiles[1].GetComponent<Tile>().tileName);
     }

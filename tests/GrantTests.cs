@@ -60,23 +60,41 @@ public class GrantTests
         Assert.Equal("Accept", AcceptLabel(grants));
     }
 
-    [Fact]
-    public void LastGrantHidesTheGrantsAndQuartersGoOn()
+    [Theory]
+    [InlineData("met")]
+    [InlineData("failed")]
+    [InlineData("dismissed")]
+    public void LastGrantHidesTheGrantsAndQuartersGoOn(string end)
     {
         Host host = new Host();
         GameManage game = host.gameManage;
         host.Frame("grants");
         for (int i = 0; i < 5; i++) host.Frame("accept");
-        game.money = 200;
-        host.Frame("next");
+        if (end == "met")
+        {
+            game.money = 200;
+            host.Frame("next");
+            Assert.Equal("230", game.moneyText.text);
+        }
+        if (end == "failed")
+        {
+            for (int i = 0; i < 18; i++) host.Frame("next");
+            Assert.Equal("-15", game.moneyText.text);
+        }
+        if (end == "dismissed")
+        {
+            host.Frame("accept");
+            Assert.Equal(-15, game.money);
+        }
 
         Assert.False(game.grants.grantButton.activeSelf);
         Assert.False(game.grants.gameObject.activeSelf);
-        Assert.Equal("230", game.moneyText.text);
+        int months = game.months;
+        int money = game.money;
         game.moneyAdd = 5;
         host.Frame("next");
-        Assert.Equal(6, game.months);
-        Assert.Equal("235", game.moneyText.text);
+        Assert.Equal(months + 3, game.months);
+        Assert.Equal((money + 5).ToString(), game.moneyText.text);
         Assert.Equal(0, game.moneyAdd);
     }
 }

@@ -106,5 +106,18 @@ public class SceneTests
         Assert.Equal("house", Assert.Single(game.tiles).GetComponent<Tile>().tileName);
         Assert.Equal(63, game.money);
         Assert.False(game.demolishMode);
+        Assert.Equal(0, game.jobs);
+
+        // A built factory takes its jobs with it, so the waiting house keeps waiting.
+        host.Frame("build factory");
+        host.Frame("next");
+        host.Frame("next");
+        Assert.Equal(8, game.jobs);
+        host.Frame("demolish");
+        host.Frame("hover 2");
+        host.Frame("click");
+        Assert.Equal(0, game.jobs);
+        host.Frame("next");
+        Assert.Equal(0, game.people);
     }
 }
