@@ -112,7 +112,8 @@ public class Events : MonoBehaviour
         GameObject tile = gameManage.tiles.Find(t => t.GetComponent<Tile>().tileName == tileName);
         if (tile != null)
         {
-            gameManage.jobs -= tile.GetComponent<Tile>().jobsCost - tile.GetComponent<Tile>().peopleWorking;
+            Tile closed = tile.GetComponent<Tile>();
+            gameManage.jobs -= closed.jobsCost - closed.peopleWorking;
             gameManage.tiles.Remove(tile);
             Destroy(tile);
         }

@@ -48,9 +48,7 @@ public class GrantScreen : MonoBehaviour
     {
         grantScreen.SetActive(false);
         gameManage = GameObject.Find("GameManage").GetComponent<GameManage>();
-        grantText.text = grantList[activeGrantNumber];
-        grantTime.text = grantTimeList[activeGrantNumber] + " months";
-        grantReward.text = grantRewardList[activeGrantNumber] + " M";
+        ShowGrant();
         conditions.Add(() => gameManage.houses >= 5);
         conditions.Add(() => gameManage.parks >= 3);
         conditions.Add(() => gameManage.money >= 100);
