@@ -94,14 +94,14 @@ public class GameManage : MonoBehaviour
             // phase.
             months += 3;
             int years = months / 12;
-            int moth = months % 12;
-            time = years.ToString() + " years " + moth.ToString() + " months";
+            int month = months % 12;
+            time = years.ToString() + " years " + month.ToString() + " months";
             timeText.text = time;
             // Tiles must run before CalculateCircumstances, because that method consumes and
             // clears what they add.
-            foreach (var VARIABLE in tiles)
+            foreach (var tile in tiles)
             {
-                VARIABLE.GetComponent<Tile>().NextQuarter();
+                tile.GetComponent<Tile>().NextQuarter();
             }
 
             CalculateWeather();
