@@ -125,11 +125,9 @@ public class GameManage : MonoBehaviour
     public void CalculateWeather()
     {
         int i = months;
-        int years = 0;
         while (i > 12)
         { 
             i -= 12;
-            years++;
         }
 
         // celisusMultiplier only grows, so each season's average rises slightly every year on top
@@ -230,7 +228,7 @@ public class GameManage : MonoBehaviour
                 money += (grants.grantRewardList[grants.activeGrantNumber]/2);
                 grants.activeGrantNumber++;
                 grants.ShowGrant();
-                grants.grantActive = false;;
+                grants.grantActive = false;
                 grants.acceptButton.GetComponentInChildren<TextMeshProUGUI>().text = "Accept";
                 grants.grantQuest.text = "Quest: ";
             }
