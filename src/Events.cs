@@ -104,18 +104,14 @@ public class Events : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the first tile of that name out of the list before Destroy, as demolishing does, so
-    /// that ChangeTime does not reach a destroyed object. Its free jobs close with it.
+    /// Closes the first tile of that name, as demolishing does.
     /// </summary>
     private void CloseFirst(string tileName)
     {
         GameObject tile = gameManage.tiles.Find(t => t.GetComponent<Tile>().tileName == tileName);
         if (tile != null)
         {
-            Tile closed = tile.GetComponent<Tile>();
-            gameManage.jobs -= closed.jobsCost - closed.peopleWorking;
-            gameManage.tiles.Remove(tile);
-            Destroy(tile);
+            tile.GetComponent<Tile>().Close();
         }
     }
 }

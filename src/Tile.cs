@@ -54,19 +54,26 @@ public class Tile : MonoBehaviour
                 gameManage.money += -2;
                 gameManage.UpdateUI();
                 gameManage.demolishMode = false;
-                // A built tile takes its free jobs with it, so a house finishing later does not
-                // look for jobs that are gone.
-                if (isBuilt)
-                {
-                    gameManage.jobs -= jobsCost - peopleWorking;
-                }
-                // The tile is taken out of the list before Destroy so that ChangeTime does not
-                // reach a destroyed object.
-                gameManage.tiles.Remove(gameObject);
-                Destroy(gameObject);
+                Close();
             }
         }
         
+    }
+
+    /// <summary>
+    /// Removes the tile, when demolished or closed by an event. A built tile takes its free jobs
+    /// with it, so a house finishing later does not look for jobs that are gone.
+    /// </summary>
+    public void Close()
+    {
+        if (isBuilt)
+        {
+            gameManage.jobs -= jobsCost - peopleWorking;
+        }
+        // The tile is taken out of the list before Destroy so that ChangeTime does not
+        // reach a destroyed object.
+        gameManage.tiles.Remove(gameObject);
+        Destroy(gameObject);
     }
     
     private void OnMouseEnter()

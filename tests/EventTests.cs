@@ -84,5 +84,13 @@ public class EventTests
         Assert.Equal(3, game.jobs);
         Assert.DoesNotContain(first, game.tiles);
         Assert.Equal("farm", game.tiles[1].GetComponent<Tile>().tileName);
+
+        // A farm still under construction added no jobs, so closing it takes none.
+        host.Frame("build farm");
+        game.events.FarmBankrupt();
+        host.Frame("choice1");
+        game.events.FarmBankrupt();
+        host.Frame("choice1");
+        Assert.Equal(0, game.jobs);
     }
 }
